@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Line : MonoBehaviour
+{
+    public LineRenderer lineRenderer;
+    public EdgeCollider2D edgeCol;
+    public void SetPoint()
+    {
+        Vector2[] colPoins = new Vector2[lineRenderer.positionCount];
+        for(int i = 0; i < lineRenderer.positionCount; i++)
+        {
+            colPoins[i] = lineRenderer.GetPosition(i);
+        }
+        edgeCol.points = colPoins;
+    }
+}
