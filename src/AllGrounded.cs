@@ -32,7 +32,6 @@ public class AllGrounded : MonoBehaviour
                 return;
             }
             allGrounded = false;
-            return;
         }
     }
 }

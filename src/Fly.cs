@@ -18,6 +18,7 @@ public class Fly : MonoBehaviour
         {
             Destroy(this);
         }
+        else Massive.flyKol++;
         forceVector = Vector2.up;
         rg = GetComponent<Rigidbody2D>();
         Invoke("CheckForce", 0.5f);

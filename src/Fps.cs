@@ -24,4 +24,19 @@ public class Fps : MonoBehaviour
         lastInterval = Time.realtimeSinceStartup;
         frames = 0;
     }
+
+    void Update()
+    {
+        frames++;
+        if (Time.realtimeSinceStartup >= lastInterval + updateInterval)
+        {
+            fps = frames / (Time.realtimeSinceStartup - lastInterval);
+            frames = 0;
+            lastInterval = Time.realtimeSinceStartup;
+            if (showFps)
+            {
+                text.text = fps.ToString("F1");
+            }
+        }
+    }
 }

@@ -344,6 +344,7 @@ public class Massive : MonoBehaviour
             startPoint.z += 0.001f;
             startPoint.x -= 1.32f * m;
         }
+        spawnKol = obj.transform.childCount;
         try
         {
             Camera.main.GetComponent<SmoothCamera>().target = obj.transform.GetChild(obj.transform.childCount - 1).gameObject;

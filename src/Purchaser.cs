@@ -28,7 +28,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
        {
            return;
        }
-
+       var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+       builder.AddProduct(NO_ADS, ProductType.NonConsumable);
+       UnityPurchasing.Initialize(this, builder);
    }
 
    private bool IsInitialized()

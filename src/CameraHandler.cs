@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraHandler : MonoBehaviour
+{
+    public static float maxSize;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ControlButtons : MonoBehaviour
+{
+    public static int i;
+}
