@@ -10,6 +10,7 @@ public abstract class LevelTest : GameTest
     protected Finish finish;
     protected Array missions;
     protected GameObject[] inventory;
+    protected bool loadMissions;
 
     protected static GameObject Part(int id, string tag = "Untagged", Action<GameObject> more = null)
     {
@@ -65,6 +66,7 @@ public abstract class LevelTest : GameTest
             Add<Text>(notifications.notification.gameObject, "Fail");
             Add<Text>(notifications.notification.gameObject, "text");
             missions = manager.AddComponent<Array>();
+            missions.loadMissions = loadMissions;
             var panel = Child(canvas, "Missions");
             massive.missionsList = missions.missionsSpawn = Child(panel, "Missions_list").transform;
             manager.AddComponent<MissionsController>().missionsSpawn = missions.missionsSpawn;

@@ -50,7 +50,11 @@ namespace UnityEngine
         public static void SetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }
 
         /// <summary>A scene is the code that makes its objects.</summary>
-        public static void AddScene(string name, int buildIndex, Action build) { scenes.Add((name, buildIndex, build)); }
+        public static void AddScene(string name, int buildIndex, Action build)
+        {
+            scenes.RemoveAll(s => s.name == name);
+            scenes.Add((name, buildIndex, build));
+        }
         public static void AddResource(string path, Object asset) { resources[path] = asset; }
 
         /// <summary>Builds a prefab: the objects made in build belong to no scene and never run.</summary>
