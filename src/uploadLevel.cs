@@ -193,7 +193,6 @@ public class uploadLevel : MonoBehaviour
         WebClient Client = new WebClient();
         string s = (Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/author.php"), "POST", resumeDetails)));
         rows = s.Split('\n');
-        scrollid += showCount;
         StartCoroutine(ShowAuthorList());
     }
 

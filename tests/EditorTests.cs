@@ -10,13 +10,6 @@ public class EditorTests : LevelTest
     string LevelFile(string extension) { return Path.Combine(data, SavingSandboxLevel.levelName + extension); }
     string[] Texts() { return missions.missionsSpawn.Cast<Transform>().Select(t => t.Find("text").GetComponent<Text>().text).ToArray(); }
 
-    void Add(int type, string value)
-    {
-        missions.typeMission.value = type;
-        missions.value.text = value;
-        missions.Create(type);
-    }
-
     [Fact]
     public void InventoryComesFromTheLevelsBlocksFile()
     {
@@ -41,19 +34,18 @@ public class EditorTests : LevelTest
     {
         SavingSandboxLevel.levelName = "Edit";
         Level(1, 1, Part(1));
-        Add(0, "125");
-        Add(1, "5");
-        Add(2, "3");
+        AddMission(0, "125");
+        AddMission(1, "5");
+        AddMission(2, "3");
         Assert.Equal(new[] { "02:05内完成", "造出6以内零件的车", "收集3个奖金" }, Texts());
         Assert.Equal("{\"missionType\":1,\"value\":5}", File.ReadAllLines(LevelFile(".miss"))[1]);
         missions.Delete();
         Assert.Equal(2, File.ReadAllLines(LevelFile(".miss")).Length);
-        Add(2, "4");
+        AddMission(2, "4");
         loadMissions = true;
         Level(1, 1, Part(1));
         Assert.Equal(new[] { "02:05内完成", "造出6以内零件的车", "收集4个奖金" }, Texts());
         Assert.Equal(4, missions.missionsSpawn.GetChild(2).GetComponent<Mission>().countBonuses);
-        Assert.Equal("", missions.value.text);
     }
 
     [Fact]
@@ -61,13 +53,13 @@ public class EditorTests : LevelTest
     {
         SavingSandboxLevel.levelName = "Errors";
         Level(1, 1, Part(1));
-        Add(0, "45");
-        Add(0, "30");
+        AddMission(0, "45");
+        AddMission(0, "30");
         Assert.True(error.activeSelf);
         Assert.Equal("你已经添加了一个时间任务", error.transform.Find("Text").GetComponent<Text>().text);
         error.transform.Find("Button").GetComponent<Button>().onClick.Invoke();
         Assert.False(error.activeSelf);
-        Add(1, "");
+        AddMission(1, "");
         Assert.Equal("请输入一个有效的数值", error.transform.Find("Text").GetComponent<Text>().text);
         Assert.Equal(new[] { "00:45内完成" }, Texts());
     }

@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts an empty engine world with a data folder of its own.</summary>
+// Each test starts an empty engine world with a data folder of its own.
 public abstract class GameTest
 {
     protected readonly string data = Path.Combine(Path.GetTempPath(), "car-builder-tests", Guid.NewGuid().ToString("N"));
@@ -23,7 +23,7 @@ public abstract class GameTest
 
     protected static T Add<T>(GameObject parent, string name) where T : Component, new() { return Child(parent, name).AddComponent<T>(); }
 
-    /// <summary>Loads a scene made by build, as the engine does, and runs its first frame.</summary>
+    // Loads a scene made by build, as the engine does, and runs its first frame.
     protected static void Load(Action build, string name = "Level", int index = 1)
     {
         Host.AddScene(name, index, build);

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>A level scene as the game joins it: grid and inventory, camera, play buttons, missions, finish zone.</summary>
+// A level scene as the game joins it: grid and inventory, camera, play buttons, missions, finish zone.
 public abstract class LevelTest : GameTest
 {
     protected Massive massive;
@@ -62,9 +62,7 @@ public abstract class LevelTest : GameTest
             var notifications = manager.AddComponent<Notifications>();
             notifications.timeNot = 1;
             notifications.notification = Child(canvas, "Notification", false).transform;
-            Add<Text>(notifications.notification.gameObject, "Complete");
-            Add<Text>(notifications.notification.gameObject, "Fail");
-            Add<Text>(notifications.notification.gameObject, "text");
+            foreach (string text in new[] { "Complete", "Fail", "text" }) Add<Text>(notifications.notification.gameObject, text);
             missions = manager.AddComponent<Array>();
             missions.loadMissions = loadMissions;
             var panel = Child(canvas, "Missions");
@@ -100,9 +98,20 @@ public abstract class LevelTest : GameTest
         });
     }
 
-    /// <summary>Puts a copy of the part into the grid slot, as a drop does.</summary>
-    protected GameObject Place(GameObject part, int slot)
+    // Puts a copy of each part into the grid slots (0 leaves a slot empty), as drops do, then plays.
+    protected void Play(params int[] ids)
     {
-        return UnityEngine.Object.Instantiate(part, massive.slots[slot].transform);
+        for (int i = 0; i < ids.Length; i++)
+            if (ids[i] > 0) UnityEngine.Object.Instantiate(Part(ids[i]), massive.slots[i].transform);
+        Host.Frame();
+        massive.Play();
+    }
+
+    protected Mission AddMission(int type, string value)
+    {
+        missions.typeMission.value = type;
+        missions.value.text = value;
+        missions.Create(type);
+        return missions.missionsSpawn.GetChild(missions.missionsSpawn.childCount - 1).GetComponent<Mission>();
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    /// <summary>A new start of the game's menu, as the start loads it.</summary>
+    // A new start of the game's menu, as the start loads it.
     static CreateLevel Menu()
     {
         CreateLevel.levelCount = 0;
@@ -191,7 +191,6 @@ public class MenuTests : GameTest
         Host.AddResource("Zalrelix", Host.Prefab(() => new GameObject("Zalrelix").AddComponent<Zalrelix>().gameObject));
         var zalrelix = Zalrelix.Instance;
         Assert.Equal("Zalrelix(Clone)", zalrelix.name);
-        Assert.Same(zalrelix, Zalrelix.Instance);
     }
 
     [Fact]

@@ -14,20 +14,13 @@ public class PartsTests : LevelTest
 
     static GameObject Flyer() { return Part(2, more: g => { g.AddComponent<Rigidbody2D>(); g.AddComponent<FixedJoint2D>(); g.AddComponent<Fly>(); }); }
 
-    void Play(params int[] ids)
-    {
-        for (int i = 0; i < ids.Length; i++) Place(Part(ids[i]), i);
-        Host.Frame();
-        massive.Play();
-        Host.RunSeconds(0.6f);
-    }
-
     [Fact]
     public void FlyingPartsShareTheCarsLift()
     {
         AllGrounded.allGrounded = false;
         Level(1, 4, Part(1), Flyer(), Part(3, more: g => g.AddComponent<tail>()));
         Play(1, 2, 2, 3);
+        Host.RunSeconds(0.6f);
         var fly = Massive.carElements[1].GetComponent<Fly>();
         Assert.Equal(2, Massive.flyKol);
         Assert.Equal((50f, 130f), (fly.minForce, fly.maxForce));
@@ -48,6 +41,7 @@ public class PartsTests : LevelTest
         loose.AddComponent<Rigidbody2D>();
         loose.AddComponent<Fly>();
         Play(2, 2);
+        Host.RunSeconds(0.6f);
         Assert.Null(loose.GetComponent<Fly>());
         Assert.Equal(2, Massive.flyKol);
         var fly = Massive.carElements[0].GetComponent<Fly>();

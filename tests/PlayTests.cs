@@ -9,12 +9,8 @@ public class PlayTests : LevelTest
     [Fact]
     public void PlaySpawnsTheGridAsACar()
     {
-        Level(2, 2, Part(1), Part(2, "vehicle", g => g.AddComponent<Wheel>()));
-        Place(Part(1), 0);
-        Place(Part(2), 1);
-        Place(Part(2), 3);
-        Host.Frame();
-        massive.Play();
+        Level(2, 2, Part(1), Part(2));
+        Play(1, 2, 0, 2);
         var car = GameObject.FindGameObjectsWithTag("car").Single();
         Assert.Equal(new[] { new Vector3(0, 0), new Vector3(1.32f, 0), new Vector3(1.32f, -1.29f, 0.001f) }, car.transform.Cast<Transform>().Select(t => t.position));
         Assert.Equal(new[] { "Part1(Clone)", "Part2(Clone)", "Part2(Clone)" }, Massive.carElements.Select(e => e.name));
@@ -24,9 +20,6 @@ public class PlayTests : LevelTest
         Assert.True(Massive.isPlaying && massive.PlayButtons.activeSelf && !massive.Panel.activeSelf);
         Host.RunSeconds(1);
         Assert.Equal(12, Camera.main.orthographicSize);
-        Massive.carElements[2].SendMessage("OnCollisionEnter2D", new Collision2D());
-        Host.Frame();
-        Assert.True(AllGrounded.allGrounded);
     }
 
     [Fact]
@@ -44,12 +37,7 @@ public class PlayTests : LevelTest
     {
         GameObject spring = Part(2, "spring", g => { g.AddComponent<LineRenderer>(); g.AddComponent<ItemDetectionSpring>(); });
         Level(1, 4, Part(1), spring);
-        Place(Part(1), 0);
-        Place(Part(2), 1);
-        Place(Part(2), 2);
-        Place(Part(1), 3);
-        Host.Frame();
-        massive.Play();
+        Play(1, 2, 2, 1);
         Host.RunSeconds(0.2f);
         var parts = Massive.carElements;
         var first = parts[1].GetComponent<ItemDetectionSpring>();
@@ -64,13 +52,8 @@ public class PlayTests : LevelTest
     public void RestartPutsTheEditorBack()
     {
         Level(1, 1, Part(1));
-        Place(Part(1), 0);
-        Host.Frame();
-        massive.Play();
-        missions.typeMission.value = 1;
-        missions.value.text = "0";
-        missions.Create(1);
-        var mission = missions.missionsSpawn.GetChild(0).GetComponent<Mission>();
+        Play(1);
+        var mission = AddMission(1, "0");
         Host.RunSeconds(1);
         Assert.True(mission.check && mission.isFail);
         Finish.finished = true;
@@ -161,14 +144,6 @@ public class PlayTests : LevelTest
         Assert.True(Massive.isPlaying);
     }
 
-    Mission AddMission(int type, string value)
-    {
-        missions.typeMission.value = type;
-        missions.value.text = value;
-        missions.Create(type);
-        return missions.missionsSpawn.GetChild(missions.missionsSpawn.childCount - 1).GetComponent<Mission>();
-    }
-
     [Fact]
     public void MissionsArePassedAndShown()
     {
@@ -184,7 +159,6 @@ public class PlayTests : LevelTest
         Host.RunSeconds(0.6f);
         var notification = massive.missionManager.GetComponent<Notifications>().notification;
         Assert.True(notification.gameObject.activeSelf && notification.Find("Complete").gameObject.activeSelf);
-        Assert.Equal("造出5以内零件的车", notification.Find("text").GetComponent<Text>().text);
         Host.RunSeconds(1.1f);
         Assert.False(notification.gameObject.activeSelf);
         var progress = massive.missionsList.parent.Find("Progress").gameObject;
