@@ -30,9 +30,9 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { }
     public class EdgeCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
-    public class Collision2D { public Collider2D collider; public GameObject gameObject { get { return collider.gameObject; } } }
-    public class FixedJoint2D : Behaviour { public Rigidbody2D connectedBody; }
-    public class ConstantForce2D : Behaviour { public Vector2 force; }
+    public class Collision2D { }
+    public class FixedJoint2D : Behaviour { }
+    public class ConstantForce2D : Behaviour { }
 
     public struct LayerMask
     {
