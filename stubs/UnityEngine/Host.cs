@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static bool buildingPrefab, loading;
         internal static int frameCount;
         internal static string pendingScene;
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
         /// <summary>The Android activity's calls, each as "method arg1 arg2".</summary>
         public static readonly List<string> activityCalls = new List<string>();
@@ -116,7 +116,7 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
-            foreach (var c in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (var c in Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
                 if (c.started && c.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Message(c, message);
         }
 
@@ -124,11 +124,11 @@ namespace UnityEngine
 
         internal static MethodInfo Method(Type type, string name, bool withArgument)
         {
-            if (methods.TryGetValue((type, name), out var m)) return m;
+            if (methods.TryGetValue((type, name, withArgument), out var m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= (withArgument ? 1 : 0));
-            return methods[(type, name)] = m;
+            return methods[(type, name, withArgument)] = m;
         }
 
         internal static void Message(Component c, string name) { Call(c, Method(c.GetType(), name, false), null); }
