@@ -7,6 +7,7 @@ public class Fly : MonoBehaviour
     public float defaultMaxForce;
     Rigidbody2D rg;
     Vector2 forceVector;
+    bool decreasing;
     [Header("Параметры силы:")]
     public float minForce = 100;
     public float maxForce = 400;
@@ -44,6 +45,7 @@ public class Fly : MonoBehaviour
         if (AllGrounded.allGrounded)
         {
             StopCoroutine("DecForce");
+            decreasing = false;
             forceVector = Vector2.up;
             maxForce = defaultMaxForce;
         }
@@ -64,12 +66,16 @@ public class Fly : MonoBehaviour
             // Example: maxForce 200 gives (1, 1.5). A lower maxForce gives a larger vector.
             forceVector = new Vector2(1 / (maxForce / 100) * 2, 1 / (maxForce / 100) * 3);
         }
+        // Each fast-falling step picks the vector again, but only one run lowers maxForce.
+        if (decreasing) yield break;
+        decreasing = true;
         while (maxForce> minForce)
         {
             // Dropping 2 every 0.4 s takes 60 s to go from 400 to 100.
             maxForce -= 2;
             yield return new WaitForSeconds(0.4f);
         }
+        decreasing = false;
     }
     void CheckForce()
     {

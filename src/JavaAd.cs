@@ -8,8 +8,8 @@ public class JavaAd : IAd
     public static void CallCurrentActivityMethod(string methodName, params object[] args)
     {
         Debug.Log("dev:CallCurrentActivityMethod methodName="+methodName + " args=" + args);
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call(methodName,args);
     }
 

@@ -21,7 +21,7 @@ public class MissionsController : MonoBehaviour
         for (int i = 0; i < missionsSpawn.childCount; i++)
         {
             missions[i] = missionsSpawn.GetChild(i).GetComponent<Mission>();
-            missions[i].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().font = Resources.Load<Font>("SourceHanSansCN-Medium");
+            if (missions[i] != null) missions[i].transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().font = Resources.Load<Font>("SourceHanSansCN-Medium");
         }
     }
 

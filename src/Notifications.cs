@@ -19,6 +19,7 @@ public class Notifications : MonoBehaviour
         notification.Find("Fail").gameObject.SetActive(false);
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
 
@@ -29,6 +30,7 @@ public class Notifications : MonoBehaviour
         notification.Find("Fail").gameObject.SetActive(false);
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
 
@@ -38,6 +40,7 @@ public class Notifications : MonoBehaviour
         notification.Find("Fail").gameObject.SetActive(true);
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
 

@@ -31,9 +31,6 @@ public class Show_Ad : MonoBehaviour
 			print("ShowAd");
 			Chartboost.showInterstitial();
 		}
-
-		print("dev:ShowAd");
-		Chartboost.showInterstitial();
 	}
 
 	public void AdPlay()
@@ -46,9 +43,6 @@ public class Show_Ad : MonoBehaviour
 			print("ShowPlayAd");
 			Chartboost.showInterstitial();
 		}
-
-		print("dev:ShowPlayAd");
-		Chartboost.showInterstitial();
 	}
 
 	public void AdNext()

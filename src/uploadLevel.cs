@@ -59,7 +59,6 @@ public class uploadLevel : MonoBehaviour
             Destroy(levelsAuthorTable.GetChild(i).gameObject);
         }
         levelsAuthorTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-        scrollid = 0;
         StartCoroutine(LevelAuthorList(PlayerPrefs.GetString("login")));
     }
 
@@ -171,7 +170,7 @@ public class uploadLevel : MonoBehaviour
         resumeDetails.Add("start", start.ToString());
         resumeDetails.Add("count", count.ToString());
         resumeDetails.Add("type", types.ToString());
-        WebClient Client = new WebClient();
+        using WebClient Client = new WebClient();
         string s = (Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/show.php"), "POST", resumeDetails)));
         rows = s.Split('\n');
         scrollid += showCount;
@@ -190,7 +189,7 @@ public class uploadLevel : MonoBehaviour
         yield return new WaitForEndOfFrame();
         NameValueCollection resumeDetails = new NameValueCollection();
         resumeDetails.Add("author", author);
-        WebClient Client = new WebClient();
+        using WebClient Client = new WebClient();
         string s = (Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/author.php"), "POST", resumeDetails)));
         rows = s.Split('\n');
         StartCoroutine(ShowAuthorList());
@@ -240,7 +239,7 @@ public class uploadLevel : MonoBehaviour
             yield break;
         }
         loading.SetActive(true);
-        WebClient Client = new WebClient();
+        using WebClient Client = new WebClient();
         yield return new WaitForEndOfFrame();
         NameValueCollection resumeDetails = new NameValueCollection();
         resumeDetails.Add("name", name);
@@ -291,7 +290,7 @@ public class uploadLevel : MonoBehaviour
     public string Upload(string levelname, string author)
     {
         print("Uploaded: " + levelname);
-        WebClient Client = new WebClient();
+        using WebClient Client = new WebClient();
         int ind = levelname.LastIndexOf('.');
         string extension = levelname.Substring(ind);
         if (extension == ".level")
@@ -310,7 +309,7 @@ public class uploadLevel : MonoBehaviour
     }
 
     void Load(string levelname) {
-        WebClient Client = new WebClient();
+        using WebClient Client = new WebClient();
         print("http://levels.example/levels/" + levelname.Replace("]", "%5d"));
         Client.DownloadFile("http://levels.example/levels/" + levelname.Replace("]", "%5d"), LevelPath(levelname));
     }

@@ -64,21 +64,20 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void AdCadenceAndNoAds()
+    public void AdCadence()
     {
         var ad = new GameObject("Ad").AddComponent<Show_Ad>();
         ad.AdPlay();
-        Assert.All(Host.activityCalls, call => Assert.Equal("interstitialADShow", call));
+        Assert.Equal("interstitialADShow", Host.activityCalls.Single());
         for (int i = 0; i < 5; i++) ad.AdNext();
         Assert.Equal("interstitialVideoShow", Host.activityCalls.Last());
         Assert.Equal(1, Host.activityCalls.Count(c => c == "interstitialVideoShow"));
         Host.activityCalls.Clear();
-        ad.Ad();
-        Assert.Contains("interstitialADShow", Host.activityCalls);
-        PlayerPrefs.SetString("noads", "true");
-        Host.activityCalls.Clear();
+        Show_Ad.kol = 1;
         ad.Ad();
         Assert.Empty(Host.activityCalls);
+        ad.Ad();
+        Assert.Equal("interstitialADShow", Host.activityCalls.Single());
     }
 
     [Fact]
@@ -101,6 +100,7 @@ public class AdsTests : GameTest
         {
             new GameObject("Button").AddComponent<IAPManager>().ByNoAds();
             Assert.Equal("true", PlayerPrefs.GetString("noads"));
+            Show_Ad.kol = 2;
             new GameObject("Ad").AddComponent<Show_Ad>().Ad();
             Assert.Empty(Host.activityCalls);
             var other = new Product(new ProductDefinition("coins", ProductType.Consumable), true);

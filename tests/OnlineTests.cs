@@ -74,6 +74,10 @@ public class OnlineTests : GameTest
         online.DynamicLoading();
         Host.RunFrames(5);
         Assert.Equal(new[] { b, a }, Names(online.levelsTable));
+        online.AuthorRefresh();
+        online.DynamicLoading();
+        Host.RunFrames(5);
+        Assert.DoesNotContain(b, Names(online.levelsTable).Skip(2));
         online.Refresh();
         Host.RunFrames(5);
         Assert.Equal(new[] { b }, Names(online.levelsTable));

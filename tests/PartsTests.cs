@@ -26,8 +26,8 @@ public class PartsTests : LevelTest
         Assert.Equal((50f, 130f), (fly.minForce, fly.maxForce));
         Assert.True(fly.GetComponent<Rigidbody2D>().velocity.y > 0);
         fly.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
-        Host.Frame();
-        Assert.True(fly.maxForce < 130);
+        Host.RunFrames(2);
+        Assert.Equal(128, fly.maxForce);
         AllGrounded.allGrounded = true;
         Host.Frame();
         Assert.Equal(130, fly.maxForce);

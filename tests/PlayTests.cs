@@ -71,6 +71,7 @@ public class PlayTests : LevelTest
     public void PauseAndNavigation()
     {
         Level(1, 1, Part(1));
+        Show_Ad.kol = 2;
         for (int i = 0; i < 3; i++) massive.PauseEnable();
         Assert.True(Massive.isPause && massive.pause.activeSelf && massive.shadow.activeSelf);
         Assert.Equal(Vector3.zero, massive.pause.transform.localScale);
@@ -78,6 +79,7 @@ public class PlayTests : LevelTest
         Assert.Equal(Vector3.one, massive.pause.transform.localScale);
         Assert.NotEmpty(Host.activityCalls);
         Host.activityCalls.Clear();
+        Show_Ad.kol = 2;
         massive.PauseDisabe();
         Assert.False(Massive.isPause);
         Assert.Equal("shadowOff", massive.shadow.GetComponent<Animation>().played.Last());
@@ -149,6 +151,8 @@ public class PlayTests : LevelTest
     {
         SavingSandboxLevel.levelName = "Missions";
         Level(1, 1, Part(1));
+        missions.loadMissions = true;
+        Child(massive.missionsList.gameObject, "Passed");
         AddMission(0, "10");
         AddMission(2, "2");
         AddMission(1, "4");

@@ -7,16 +7,16 @@ namespace DraroTra
         {
             // These call methods by name on the current Unity activity. Each call builds a fresh
             // Java class handle.
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("interstitialADShow");
             Debug.Log("ads:interstitialADShow");
         }
 
         public static void showVideoInterAd()
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("interstitialVideoShow");
             Debug.Log("ads:showVideoInterAd");
         }

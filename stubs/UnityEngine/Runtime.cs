@@ -112,8 +112,11 @@ namespace UnityEngine
     public class HideInInspector : Attribute { }
     public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
+        // No native reference is held here, so there is nothing to release.
+        public void Dispose() { }
+
         public void Call(string methodName, params object[] args)
         {
             string call = string.Join(" ", new[] { methodName }.Concat(args.Select(a => a + "")));
