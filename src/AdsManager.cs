@@ -92,7 +92,7 @@ public class AdsManager : MonoBehaviour
     {
         print("dev:AdsManager RewardVideoCallback success=" + argStr);
         // The result arrives as a string. Only "1" means success, and anything else is false.
-        bool success = argStr == "1"?true:false;
+        bool success = argStr == "1";
         if (_rewardCallback != null)
         {
             _rewardCallback(success);

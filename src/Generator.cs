@@ -38,7 +38,7 @@ public class Generator : MonoBehaviour {
                     y++;
                 }
                 
-                newLineRenderer.SetPosition(n, (Vector3)new Vector2((i * widthScale + x)/detailScale, (Mathf.Cos(i) - y) * hightScale) / detailScale);
+                newLineRenderer.SetPosition(n, new Vector2((i * widthScale + x)/detailScale, (Mathf.Cos(i) - y) * hightScale) / detailScale);
             }
             else
             {
@@ -47,7 +47,7 @@ public class Generator : MonoBehaviour {
                     x += Random.Range(randomX.x, randomX.y);
                     y += Random.Range(randomY.x, randomY.y);
                 }                
-                newLineRenderer.SetPosition(n, (Vector3)new Vector2((i * widthScale + x)/detailScale, (Mathf.Cos(i) - y) * hightScale)/detailScale);
+                newLineRenderer.SetPosition(n, new Vector2((i * widthScale + x)/detailScale, (Mathf.Cos(i) - y) * hightScale)/detailScale);
 
             }
             // With the defaults, plateaus start at 20 and 60 and end at 40 and 80. Where both
@@ -66,7 +66,7 @@ public class Generator : MonoBehaviour {
             if (flag)
             {
                 float platoF = Random.Range(randomPlato.x, randomPlato.y);
-                newLineRenderer.SetPosition(n, (Vector3)new Vector2((i * widthScale + x) / detailScale, (Mathf.Cos(i*platoF) - y) * hightScale) / detailScale);
+                newLineRenderer.SetPosition(n, new Vector2((i * widthScale + x) / detailScale, (Mathf.Cos(i*platoF) - y) * hightScale) / detailScale);
             }
 
         }

@@ -9,8 +9,8 @@ public class MissionsProgress : MonoBehaviour
     private void Awake()
     {
         
-        percent = transform.Find("text").GetComponent<Text>() as Text;
-        fill = transform.Find("fill").GetComponent<Image>() as Image;
+        percent = transform.Find("text").GetComponent<Text>();
+        fill = transform.Find("fill").GetComponent<Image>();
         missionsList = transform.parent.Find("Missions_list");
     }
     private void OnEnable()

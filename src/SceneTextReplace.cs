@@ -64,7 +64,7 @@ public class SceneTextReplace : MonoBehaviour
                 continue;
             }
             // Keeps the trimmed label before the branches below strip words out of text.
-            string srcText = string.Copy(text);
+            string srcText = text;
             // For example, "Collect 3 bonus" becomes "收集3个奖金".
             if (text.Contains("Collect") && text.Contains("bonus"))
             {

@@ -19,7 +19,7 @@ public class bonusItem : MonoBehaviour
                     Array.checkBonuses ++;
                     isTrigger = true;
                 }
-                GameObject instIceBreak = Instantiate(breakIce, transform.position, Quaternion.identity);
+                Instantiate(breakIce, transform.position, Quaternion.identity);
                 print(other);
                 Destroy(gameObject);
             }
