@@ -73,7 +73,7 @@ public class Array : MonoBehaviour
         _mission.parent = missionsSpawn;
         // Instantiating with world position kept can leave a parent-relative scale, so it is
         // forced back to 1.
-        _mission.localScale = new Vector3(1f, 1f, 1f);
+        _mission.localScale = Vector3.one;
         Mission _missionComponent = _mission.GetComponent<Mission>();
         _missionComponent.notifications = gameObject.GetComponent<Notifications>(); _missionComponent.missionText = missionText;
         switch (missionType)
@@ -238,7 +238,7 @@ public class Array : MonoBehaviour
         Transform _mission = Instantiate(mission, missionsSpawn, true).transform;
         _mission.Find("text").GetComponent<Text>().text = missionText;
         _mission.parent = missionsSpawn;
-        _mission.localScale = new Vector3(1f, 1f, 1f);
+        _mission.localScale = Vector3.one;
         Mission _missionComponent = _mission.GetComponent<Mission>();
         _missionComponent.notifications = gameObject.GetComponent<Notifications>(); _missionComponent.missionText = missionText;
         switch (type)

@@ -120,7 +120,7 @@ public class Massive : MonoBehaviour
                 else
                 {
                     ids[i] = 0;
-                    rot_ids[i] = new Quaternion(0, 0, 0, 1);
+                    rot_ids[i] = Quaternion.identity;
                 }
                 
             }
@@ -389,7 +389,7 @@ public class Massive : MonoBehaviour
         springCount = 0;
         flyKol = 0;
         spawnKol = 0;
-        Camera.main.GetComponent<SmoothCamera>().offset = new Vector2(0f, 0f);
+        Camera.main.GetComponent<SmoothCamera>().offset = Vector2.zero;
         Camera.main.GetComponent<SmoothCamera>().sens = 60;
         Camera.main.GetComponent<SmoothCamera>().target = GameObject.Find("defaultCameraPosition");
         

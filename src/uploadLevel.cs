@@ -43,7 +43,7 @@ public class uploadLevel : MonoBehaviour
         for(int i = 0; i < levelsTable.childCount; i++) {
             Destroy(levelsTable.GetChild(i).gameObject);
         }
-        levelsTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+        levelsTable.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
         scrollid = 0;
         StartCoroutine(LevelList(scrollid, showCount));
     }
@@ -58,7 +58,7 @@ public class uploadLevel : MonoBehaviour
         for (int i = 0; i < levelsAuthorTable.childCount; i++) {
             Destroy(levelsAuthorTable.GetChild(i).gameObject);
         }
-        levelsAuthorTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+        levelsAuthorTable.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
         StartCoroutine(LevelAuthorList(PlayerPrefs.GetString("login")));
     }
 
@@ -212,7 +212,7 @@ public class uploadLevel : MonoBehaviour
             case 0:
                 searchName.text = string.Empty;
                 scrollid = 0;
-                levelsTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                levelsTable.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                 for (int i = 0; i < levelsTable.childCount; i++)
                 {
                     Destroy(levelsTable.GetChild(i).gameObject);
@@ -222,7 +222,7 @@ public class uploadLevel : MonoBehaviour
             case 1:
                 searchAuthor.text = string.Empty;
                 scrollid = 0;
-                levelsTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+                levelsTable.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                 for (int i = 0; i < levelsTable.childCount; i++)
                 {
                     Destroy(levelsTable.GetChild(i).gameObject);
@@ -250,7 +250,7 @@ public class uploadLevel : MonoBehaviour
     }
 
     IEnumerator SearchList() {
-        levelsTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
+        levelsTable.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
         for (int i = 0; i < levelsTable.childCount; i++)
         {
             Destroy(levelsTable.GetChild(i).gameObject);
