@@ -52,7 +52,7 @@ public class  Blocks_manager : MonoBehaviour
         foreach (KeyValuePair<int,int> block in blocks)
         {
             for(int i=0;i<block.Value;i++){
-                Instantiate(instBlocks[sBlock(block.Key)],slots[s].transform);
+                Instantiate(instBlocks[PrefabIndex(block.Key)],slots[s].transform);
             }
             if(block.Value>0){
                 s++;
@@ -62,7 +62,7 @@ public class  Blocks_manager : MonoBehaviour
     /// <summary>
     /// Returns the index of the prefab whose Id matches, or -1 when none does.
     /// </summary>
-    private int sBlock(int id){
+    private int PrefabIndex(int id){
          for(int i=0;i<instBlocks.Length;i++){
                 if(instBlocks[i].GetComponent<Id>().id==id){
                    return i;
@@ -76,17 +76,17 @@ public class  Blocks_manager : MonoBehaviour
                 // Dispose releases the handle from File.Create so the file can be written below.
                 File.Create(Application.persistentDataPath + "/" + SavingSandboxLevel.levelName+".blocks").Dispose();                
             }
-            string[] airBlocks = new string[blocks.Keys.Count];
+            string[] lines = new string[blocks.Keys.Count];
             int k =0;
             foreach (KeyValuePair<int,int> block in blocks)
             {
                 UIBlock nBlock = new UIBlock();
                 nBlock.id =block.Key;
                 nBlock.count = block.Value;
-                airBlocks[k] = JsonUtility.ToJson(nBlock);
+                lines[k] = JsonUtility.ToJson(nBlock);
                 k++;
             }
-            File.WriteAllLines(Application.persistentDataPath + "/" + SavingSandboxLevel.levelName+".blocks", airBlocks);
+            File.WriteAllLines(Application.persistentDataPath + "/" + SavingSandboxLevel.levelName+".blocks", lines);
     }
 
 }

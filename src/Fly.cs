@@ -26,12 +26,12 @@ public class Fly : MonoBehaviour
     }
     void FixedUpdate()
     {
-        float touchAngleX = transform.localEulerAngles.z;
+        float tilt = transform.localEulerAngles.z;
         
         // Maps 0..360 degrees to -180..180 so a tilt can lower the force as well as raise it.
-        if (touchAngleX >= 180)
+        if (tilt >= 180)
         {
-            touchAngleX -= 360;
+            tilt -= 360;
             
         }
         if (force<0)
@@ -51,7 +51,7 @@ public class Fly : MonoBehaviour
         }
         // Example: speed squared 150 with tilt -20 gives 130, which lies inside the default
         // 100..400 range.
-        force = Mathf.Clamp(rg.velocity.sqrMagnitude + touchAngleX, minForce, maxForce);
+        force = Mathf.Clamp(rg.velocity.sqrMagnitude + tilt, minForce, maxForce);
         rg.AddForce(forceVector * force);
     }
     IEnumerator DecForce()

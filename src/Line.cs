@@ -6,11 +6,11 @@ public class Line : MonoBehaviour
     public EdgeCollider2D edgeCol;
     public void SetPoint()
     {
-        Vector2[] colPoins = new Vector2[lineRenderer.positionCount];
+        Vector2[] colliderPoints = new Vector2[lineRenderer.positionCount];
         for(int i = 0; i < lineRenderer.positionCount; i++)
         {
-            colPoins[i] = lineRenderer.GetPosition(i);
+            colliderPoints[i] = lineRenderer.GetPosition(i);
         }
-        edgeCol.points = colPoins;
+        edgeCol.points = colliderPoints;
     }
 }

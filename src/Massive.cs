@@ -438,10 +438,10 @@ public class Massive : MonoBehaviour
             if (spring.GetComponent<ItemDetectionSpring>() == null || spring.GetComponent<ItemDetectionSpring>().ropeShooter == spring || spring.GetComponent<ItemDetectionSpring>().connect == spring) return;
             if(spring.GetComponent<ItemDetectionSpring>().ropeShooter.tag == "spring")
             {
-                GameObject temp = spring.GetComponent<ItemDetectionSpring>().ropeShooter;
+                GameObject nextSpring = spring.GetComponent<ItemDetectionSpring>().ropeShooter;
                 Destroy(spring.GetComponent<ItemDetectionSpring>().ropeShooter.GetComponent<ItemDetectionSpring>());
                 Destroy(spring.GetComponent<ItemDetectionSpring>().ropeShooter.GetComponent<LineRenderer>());
-                SpringDetection(temp);
+                SpringDetection(nextSpring);
             }
             else
             {

@@ -15,16 +15,16 @@ public class MissionsProgress : MonoBehaviour
     }
     private void OnEnable()
     {
-        float k = 0;
-        float k1 = 0;
-        float temp = 0;
+        float donePercent = 0;
+        float doneFraction = 0;
+        float doneCount = 0;
         for (int i = 0; i < missionsList.childCount; i++)
         {
-            if (missionsList.GetChild(i).GetComponent<Mission>() == null || missionsList.GetChild(i).GetComponent<Mission>().passed) temp++;
+            if (missionsList.GetChild(i).GetComponent<Mission>() == null || missionsList.GetChild(i).GetComponent<Mission>().passed) doneCount++;
         }
-        k = temp / missionsList.childCount * 100f;
-        k1 = temp / missionsList.childCount;
-        percent.text = Mathf.Round(k) + "% 完成";
-        fill.fillAmount = k1;
+        donePercent = doneCount / missionsList.childCount * 100f;
+        doneFraction = doneCount / missionsList.childCount;
+        percent.text = Mathf.Round(donePercent) + "% 完成";
+        fill.fillAmount = doneFraction;
     }
 }

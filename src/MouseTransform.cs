@@ -4,7 +4,7 @@ public class MouseTransform : MonoBehaviour
 {
     Vector3 Res;
     Vector3 Origin;
-    Vector3 Temp;
+    Vector3 PointerOffset;
     bool Drag;
     Camera mainCam;
     Vector3 targetPos;
@@ -24,7 +24,7 @@ public class MouseTransform : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            Temp = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.transform.position;
+            PointerOffset = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.transform.position;
             if (!Drag)
             {
                 startPos = mainCam.transform.position;
@@ -43,7 +43,7 @@ public class MouseTransform : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved && !Massive.isPause)
             {
-                targetPos = Origin - Temp;
+                targetPos = Origin - PointerOffset;
 
                 targetPos = new Vector3(Mathf.Clamp(targetPos.x, cam.clampPositionBottomLeft.x + mainCam.orthographicSize + 8, cam.clampPositionTopRight.x - mainCam.orthographicSize + 8),
                     Mathf.Clamp(targetPos.y, cam.clampPositionBottomLeft.y + mainCam.orthographicSize + 8, cam.clampPositionTopRight.y - mainCam.orthographicSize + 8),

@@ -71,16 +71,16 @@ public class Zalrelix : MonoBehaviour
             }
             }
             else {
-                 Transform down = null;
+                 Transform pausePanel = null;
                   // Outside the menu, the last Pause object without a Button is treated as the
                   // pause panel.
-                  var Pauses = canvas.gameObject.Descendants().Where(x => x.name == "Pause" && x.GetComponent<Button>() == null);
+                  var pauses = canvas.gameObject.Descendants().Where(x => x.name == "Pause" && x.GetComponent<Button>() == null);
 
-            foreach(var  p in Pauses){
-                down = p.transform;
+            foreach(var  p in pauses){
+                pausePanel = p.transform;
             }
-            if(down != null && down.gameObject.activeSelf){
-                down.Find("Button").GetComponent<Button>().onClick.Invoke();
+            if(pausePanel != null && pausePanel.gameObject.activeSelf){
+                pausePanel.Find("Button").GetComponent<Button>().onClick.Invoke();
             }
             Transform missions = canvas.Find("Missions");
             if(missions!=null&&missions.gameObject.activeSelf){
@@ -89,7 +89,7 @@ public class Zalrelix : MonoBehaviour
             Transform lookPlayMissions = canvas.Find("Panel/LookPlay");
             // This runs after the clicks above, so a panel they closed in this same press already
             // counts as closed.
-            if(lookPlayMissions!=null&&lookPlayMissions.gameObject.activeSelf&&missions!=null&&!missions.gameObject.activeSelf&&down!=null&&!down.gameObject.activeSelf){
+            if(lookPlayMissions!=null&&lookPlayMissions.gameObject.activeSelf&&missions!=null&&!missions.gameObject.activeSelf&&pausePanel!=null&&!pausePanel.gameObject.activeSelf){
                 lookPlayMissions.GetComponent<Button>().onClick.Invoke();
             }
             }

@@ -101,7 +101,7 @@ public class uploadLevel : MonoBehaviour
             Transform level = Instantiate(levelPrefab, levelsTable).transform;
             int ind = levelInfo[0].IndexOf("]");
             string name = levelInfo[0].Substring(ind + 1);
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
             Transform rate = level.Find("rating");
             int rating = Mathf.RoundToInt(Convert.ToInt32(levelInfo[2]) / (Mathf.Clamp(Convert.ToInt32(levelInfo[5]), 1, Convert.ToInt32(levelInfo[5])) / 1f));
@@ -112,7 +112,7 @@ public class uploadLevel : MonoBehaviour
                     rate.GetChild(i).GetChild(0).gameObject.SetActive(true);
                 }
             }
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
             level.Find("pcount").GetComponent<Text>().text = levelInfo[3];
             level.Find("date").GetComponent<Text>().text = levelInfo[4];
@@ -134,9 +134,9 @@ public class uploadLevel : MonoBehaviour
             Transform level = Instantiate(levelAuthorPrefab, levelsAuthorTable).transform;
             int ind = levelInfo[0].IndexOf("]");
             string name = levelInfo[0].Substring(ind + 1);
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
             Transform rate = level.Find("rating");
             int rating = Mathf.RoundToInt(Convert.ToInt32(levelInfo[2]) / (Mathf.Clamp(Convert.ToInt32(levelInfo[5]), 1, Convert.ToInt32(levelInfo[5])) / 1f));
@@ -266,7 +266,7 @@ public class uploadLevel : MonoBehaviour
             Transform level = Instantiate(levelPrefab, levelsTable).transform;
             int ind = levelInfo[0].IndexOf("]");
             string name = levelInfo[0].Substring(ind + 1);
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
             Transform rate = level.Find("rating");
             int rating = Mathf.RoundToInt(Convert.ToInt32(levelInfo[2]) / (Mathf.Clamp(Convert.ToInt32(levelInfo[5]), 1, Convert.ToInt32(levelInfo[5])) / 1f));
@@ -277,7 +277,7 @@ public class uploadLevel : MonoBehaviour
                     rate.GetChild(i).GetChild(0).gameObject.SetActive(true);
                 }
             }
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
             level.Find("pcount").GetComponent<Text>().text = levelInfo[3];
             level.Find("date").GetComponent<Text>().text = levelInfo[4];
