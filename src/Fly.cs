@@ -19,7 +19,7 @@ public class Fly : MonoBehaviour
         {
             Destroy(this);
         }
-        else Massive.flyKol++;
+        else Massive.flyCount++;
         forceVector = Vector2.up;
         rg = GetComponent<Rigidbody2D>();
         Invoke("CheckForce", 0.5f);
@@ -79,10 +79,10 @@ public class Fly : MonoBehaviour
     }
     void CheckForce()
     {
-        // Example: minForce 100 with flyKol 2 becomes 50. Without Massive.tail the force stays
+        // Example: minForce 100 with flyCount 2 becomes 50. Without Massive.tail the force stays
         // fixed at minForce.
-        minForce = minForce / Massive.flyKol;
-        maxForce = Massive.spawnKol*65 / Massive.flyKol;
+        minForce = minForce / Massive.flyCount;
+        maxForce = Massive.spawnCount*65 / Massive.flyCount;
         defaultMaxForce = maxForce;
         if (!Massive.tail)
         {

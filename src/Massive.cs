@@ -13,7 +13,7 @@ public class Massive : MonoBehaviour
 
     public Vector2 temp;
 
-    public static int flyKol = 0;
+    public static int flyCount = 0;
 
     public static bool tail = false;
 
@@ -63,8 +63,8 @@ public class Massive : MonoBehaviour
         tail = false;
         iterationCount = 0;
         springCount = 0;
-        spawnKol = 0;
-        flyKol = 0;
+        spawnCount = 0;
+        flyCount = 0;
         
         temp = startPoint;
         spawn_ids = new int[n, m];
@@ -95,7 +95,7 @@ public class Massive : MonoBehaviour
 
     private int k = 0, rot = 0;
 
-    public static int spawnKol = 0;
+    public static int spawnCount = 0;
 
     private void Update()
     {
@@ -344,7 +344,7 @@ public class Massive : MonoBehaviour
             startPoint.z += 0.001f;
             startPoint.x -= 1.32f * m;
         }
-        spawnKol = obj.transform.childCount;
+        spawnCount = obj.transform.childCount;
         try
         {
             Camera.main.GetComponent<SmoothCamera>().target = obj.transform.GetChild(obj.transform.childCount - 1).gameObject;
@@ -387,8 +387,8 @@ public class Massive : MonoBehaviour
         iterationCount = 0;
         tail = false;
         springCount = 0;
-        flyKol = 0;
-        spawnKol = 0;
+        flyCount = 0;
+        spawnCount = 0;
         Camera.main.GetComponent<SmoothCamera>().offset = Vector2.zero;
         Camera.main.GetComponent<SmoothCamera>().sens = 60;
         Camera.main.GetComponent<SmoothCamera>().target = GameObject.Find("defaultCameraPosition");

@@ -22,7 +22,7 @@ public class PartsTests : LevelTest
         Play(1, 2, 2, 3);
         Host.RunSeconds(0.6f);
         var fly = Massive.carElements[1].GetComponent<Fly>();
-        Assert.Equal(2, Massive.flyKol);
+        Assert.Equal(2, Massive.flyCount);
         Assert.Equal((50f, 130f), (fly.minForce, fly.maxForce));
         Assert.True(fly.GetComponent<Rigidbody2D>().velocity.y > 0);
         fly.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
@@ -43,7 +43,7 @@ public class PartsTests : LevelTest
         Play(2, 2);
         Host.RunSeconds(0.6f);
         Assert.Null(loose.GetComponent<Fly>());
-        Assert.Equal(2, Massive.flyKol);
+        Assert.Equal(2, Massive.flyCount);
         var fly = Massive.carElements[0].GetComponent<Fly>();
         Assert.Equal((50f, 50f), (fly.minForce, fly.maxForce));
     }

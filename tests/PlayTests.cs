@@ -15,7 +15,7 @@ public class PlayTests : LevelTest
         Assert.Equal(new[] { new Vector3(0, 0), new Vector3(1.32f, 0), new Vector3(1.32f, -1.29f, 0.001f) }, car.transform.Cast<Transform>().Select(t => t.position));
         Assert.Equal(new[] { "Part1(Clone)", "Part2(Clone)", "Part2(Clone)" }, Massive.carElements.Select(e => e.name));
         Assert.Equal(3, Massive.detailCount);
-        Assert.Equal(3, Massive.spawnKol);
+        Assert.Equal(3, Massive.spawnCount);
         Assert.Same(car.transform.GetChild(2).gameObject, Camera.main.GetComponent<SmoothCamera>().target);
         Assert.True(Massive.isPlaying && massive.PlayButtons.activeSelf && !massive.Panel.activeSelf);
         Host.RunSeconds(1);
